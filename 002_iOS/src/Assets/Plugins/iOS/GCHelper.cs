@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.SocialPlatforms.GameCenter;
+using System;
+
+public class GCHelper
+{
+	private static GameCenterPlatform m_gc;
+
+	public GCHelper ()
+	{
+	}
+	
+	public static void ShowBanner()
+	{
+
+	}
+
+	public static void ShowLeaderboardUI(string _category, Action<bool> _callback)
+	{
+
+	}
+
+	public static void ShowLeaderboardUI(Action<bool> _callback)
+	{
+
+	}
+
+	public static void ReportScore(string _category, int _score, Action<bool> _callback)
+	{
+
+	}
+
+
+}
