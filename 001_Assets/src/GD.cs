@@ -37,6 +37,7 @@ public class GD {
 	[System.NonSerialized] public static bool bUserGuided;
 	[System.NonSerialized] public static bool bRestored;
 	[System.NonSerialized] public static bool bReviewed;
+	[System.NonSerialized] public static bool bNameRegistered;
 
 	//
 	[System.NonSerialized] public static Hashtable buyedItems;

@@ -7,6 +7,12 @@ using UnityEngine;
 public class Scene : MonoBehaviour {
 	[HideInInspector] public MsgQueue m_msgQueue;
 
+	public virtual void Awake() {
+	}
+
+	public virtual void OnGUI() {
+	}
+
 	public virtual void Start() {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 

@@ -139,7 +139,7 @@ public class jsScnRace : Scene {
 		//asset end
 	}
 
-	public override void DecideTalkIdx (){
+	public virtual void DecideTalkIdx (){
 		int ridx = (Mathf.FloorToInt(Random.Range(0.0f, 9.9f)));
 		if(GD.nPlayCnt < 5 || ridx == 7){
 			m_talkIdx = (GD.nPlayCnt+1)%2;
@@ -156,7 +156,7 @@ public class jsScnRace : Scene {
 		}
 	}
 
-	public override void OnApplicationPause(bool _pause) {
+	public virtual void OnApplicationPause(bool _pause) {
 		if(this.m_xox && !jsUserGuide.IsGuiding()){
 			m_resumeCounting = false;
 			this.Pause ( true );
@@ -343,7 +343,7 @@ public class jsScnRace : Scene {
 
 	}
 
-	public override void ShowPauseUIs(){
+	public virtual void ShowPauseUIs(){
 		// pause UI
 
 		//
@@ -426,7 +426,7 @@ public class jsScnRace : Scene {
 		}
 	}
 
-	public override void ShowLifeAlert(bool _show){
+	public virtual void ShowLifeAlert(bool _show){
 		if(_show == true){
 
 			Util.PlaySound("sfxLifeAlert", false);
@@ -437,7 +437,7 @@ public class jsScnRace : Scene {
 		}
 	}
 
-	public override void ShowBuyItemDlg(){
+	public virtual void ShowBuyItemDlg(){
 
 		//
 		UIUtil.DrawHorzScalableFrameAs4G(196, 130, 588, 390,
@@ -509,7 +509,7 @@ public class jsScnRace : Scene {
 		}
 	}
 
-	public override void useChilliItem () {
+	public virtual void useChilliItem () {
 		if(GD.nChillis < 1) return;
 
 		this.m_btnChilliTm = Time.time;
@@ -518,7 +518,7 @@ public class jsScnRace : Scene {
 		m_xox.DoChilli();
 	}
 
-	public override void useSandglassItem () {
+	public virtual void useSandglassItem () {
 		if(GD.nSandgls < 1) return;
 
 		this.m_btnSandglassTm = Time.time;
@@ -527,7 +527,7 @@ public class jsScnRace : Scene {
 		msgAddTime(20);
 	}
 
-	public override void useFoodItem (){
+	public virtual void useFoodItem (){
 		if(GD.nFoods < 1) return;
 
 		//life blinking effect
@@ -540,13 +540,13 @@ public class jsScnRace : Scene {
 		GD.nFoods --;
 	}
 
-	public override void DrawItemBtnMask (float _x, float _y, float _f){
+	public virtual void DrawItemBtnMask (float _x, float _y, float _f){
 		float hh = Mathf.FloorToInt( _f * 96 );
 		UIUtil.DrawTexAs4G(_x, _y + hh,
 			m_txImgset1, new Rect(856, 274+hh, 96, 96-hh));
 	}
 
-	public override void ShowGameUIs(){
+	public virtual void ShowGameUIs(){
 		//-----------------------------------------------------------------------------------
 		// Start counting
 		bool _enable_synced = (!this.m_resumeCounting) && (m_buyItemDlg == BuyItemType.None);
@@ -759,7 +759,7 @@ public class jsScnRace : Scene {
 
 	//----------------------------------------------
 	//------each scene is differ on street.
-	public override void DrawGuideFrame(float _x, float _y, float _cx, float _cy, bool _inverse){
+	public virtual void DrawGuideFrame(float _x, float _y, float _cx, float _cy, bool _inverse){
 		if(!(_inverse)){
 			UIUtil.DrawTexAs4G (_x-200, _y+80, 186, 230, m_txImgset1, new Rect(0, 605, 281, 348));
 		}else{
@@ -770,7 +770,7 @@ public class jsScnRace : Scene {
 			UIUtil.DrawTexAs4G(_x, _y, _cx, _cy, m_txImgset1, new Rect(585, 264, 256, 144));	//---
 		GUI.color = new Color(1,1,1,1);
 	}
-	public override void DrawMaskRect(Rect _rect){
+	public virtual void DrawMaskRect(Rect _rect){
 		if(_rect.width <=0 || _rect.height <= 0)
 			return;
 		UIUtil.DrawTexAs4G(_rect.x, _rect.y,
@@ -779,7 +779,7 @@ public class jsScnRace : Scene {
 	}
 	//----------------------------------------------
 
-	public override void ShowEnergyBar() {
+	public virtual void ShowEnergyBar() {
 
 		if (m_xox.m_rushCharge != null && m_xox.m_rushCharge.IsConsume() )  {
 			Rect rt = new Rect(601, 471, 340, 22);
@@ -792,7 +792,7 @@ public class jsScnRace : Scene {
 		}
 	}
 
-	public override void Pause(bool pause) {
+	public virtual void Pause(bool pause) {
 
 		//audio
 		if( pause || !GameSetting.bMusicOn ) {
@@ -812,12 +812,12 @@ public class jsScnRace : Scene {
 	}
 
 
-	public override void ChangeState(LvlState _state) {
+	public virtual void ChangeState(LvlState _state) {
 		m_state = _state;
 		m_fStateChangedTm = Time.time;
 	}
 
-	public override void msgCatchScoreItem(int nScoreItemType) {
+	public virtual void msgCatchScoreItem(int nScoreItemType) {
 
 		switch(nScoreItemType) {
 		case 0 :
@@ -837,7 +837,7 @@ public class jsScnRace : Scene {
 		}
 	}
 
-	public override void msgEnterFinalLine(EndType _endType) {
+	public virtual void msgEnterFinalLine(EndType _endType) {
 
 		this.ChangeState(LvlState.END);
 		this.m_endType = _endType;
@@ -847,7 +847,7 @@ public class jsScnRace : Scene {
 
 	//-----------------------------------------------------------------------------
 
-	public override void msgAddTime(int _addTm) {
+	public virtual void msgAddTime(int _addTm) {
 
 		//-----------------------------------------------------------------------------------
 		if(m_state != LvlState.RUN) return;
@@ -864,11 +864,11 @@ public class jsScnRace : Scene {
 		m_fLeftTime = Mathf.Min( 60, m_fLeftTime + _addTm );
 	}
 
-	public override void msgShowRushEff(bool _play){
+	public virtual void msgShowRushEff(bool _play){
 		m_aniTxRush.Play(_play);
 	}
 
-	public override void msgCollidEntered(){
+	public virtual void msgCollidEntered(){
 		if(m_state != LvlState.RUN) return;
 
 		this.m_fCollideEnteredTm = Time.time;

@@ -58,7 +58,7 @@ public class jsScnResultSuccess : Scene
 		m_aniTxTrophyEff.SetPos(720, 26);
 	}
 	
-	public override void GoNextState(float _sleepTm, ResultState _state)
+	public virtual void GoNextState(float _sleepTm, ResultState _state)
 	{
 		m_nextState = _state;
 		m_sleepTm = _sleepTm;
@@ -228,7 +228,7 @@ public class jsScnResultSuccess : Scene
 			ShowDlgReview();
 	}
 	
-	public override void ShowDlgReview()
+	public virtual void ShowDlgReview()
 	{
 		// call to action
 		UIUtil.DrawHorzScalableFrameAs4G(0, 0, 960, 640, m_txImgset1, new Rect(740, 10, 4, 4));

@@ -217,7 +217,7 @@ public class jsScnStation : Scene
 		}
 	}
 	
-	public override void ShowStationUI()
+	public virtual void ShowStationUI()
 	{			
 		bool bActionBtnEnabled = (m_screenState != ScreenState.DLG_PURSUER);
 		
@@ -244,7 +244,7 @@ public class jsScnStation : Scene
 		}
 	}
 	
-	public override void ShowDlgForBuyingPursuer()
+	public virtual void ShowDlgForBuyingPursuer()
 	{
 		UIUtil.DrawHorzScalableFrameAs4G(196, 130, 588, 390, m_txImgset1, new Rect(658, 3, 60, 251));
 		
@@ -263,7 +263,7 @@ public class jsScnStation : Scene
 		}
 	}
 
-	public override void ShowOptionsUI()
+	public virtual void ShowOptionsUI()
 	{
 		UIUtil.DrawHorzScalableFrameAs4G(196, 130, 588, 390, m_txImgset1, new Rect(658, 3, 60, 251));
 		

@@ -328,7 +328,7 @@ public class UIUtil
 	}	
 	
 	// x , y 위치에 숫자를 찍고, 숫자가 끝난 위치를 반환 한다.
-	public static int PrintInteger(int _x , int _y , int _num , int _fontTypes , int _need_digit)
+	public static int PrintInteger(int _x , int _y , int _num , int _fontTypes = 2 , int _need_digit = 0)
 	{
 		return (int)(_x + _PrintInteger( (int)(_x * SCR_X_RATE) , _y , _num , _fontTypes , _need_digit));
 	}

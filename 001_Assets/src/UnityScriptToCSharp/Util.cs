@@ -26,6 +26,11 @@ public class Util
 		return (Mathf.Sin(x * 3.1415927f - 3.1415927f / 2) + 1) / 2;
 	}
 	
+	public static UnityEngine.GameObject PlaySound(string _snd)
+	{
+		return PlaySound(_snd , false);
+	}
+	
 	public static UnityEngine.GameObject PlaySound(string _snd , bool _repeat)
 	{
 		return PlaySound(_snd , _repeat , 1f);

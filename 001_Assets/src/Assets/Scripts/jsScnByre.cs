@@ -54,7 +54,7 @@ public class jsScnByre : Scene {
 		m_msgQueue.Add(new MsgElement(2, gameObject, "msgPlayBG", string.Empty) );		
 	}
 
-	public override void msgPlayBG(string param){ if(GameSetting.bMusicOn) m_bgm.Play(); }
+	public virtual void msgPlayBG(string param){ if(GameSetting.bMusicOn) m_bgm.Play(); }
 	
 	/* Update */
 	public override void Update(){
@@ -71,13 +71,13 @@ public class jsScnByre : Scene {
 	}
 
 
-	public override void DrawHelp(){
+	public virtual void DrawHelp(){
 		UIUtil.DrawTexAs4G(680, 10, m_txImgset1, new Rect(585, 264, 256, 144));
 		UIUtil.DrawTexAs4G(680, 140, m_txImgset1, new Rect(782, 180, 90, 74));
 		m_items[m_curSel].DrawHelp(this);
 	}
 	
-	public override void ShowBuyDlg(){ m_screenState = ScnByreState.DlgBuy; }
+	public virtual void ShowBuyDlg(){ m_screenState = ScnByreState.DlgBuy; }
 	
 	public override void OnGUI(){
 		bool isInCtrl = m_screenState == ScnByreState.None;
@@ -119,7 +119,7 @@ public class jsScnByre : Scene {
 	}
 
 	
-	public override void ShowDlgForBuy(){
+	public virtual void ShowDlgForBuy(){
 		jsScnByre _this = this;
 		UIUtil.DrawHorzScalableFrameAs4G(196, 130, 588, 390,  m_txImgset1, new Rect(658, 3, 60, 251)); 
 		UIUtil.DrawTexAs4G(392, 148, m_txImgset1, new Rect(286, 684, 178, 50));
@@ -136,7 +136,7 @@ public class jsScnByre : Scene {
 		}		
 	}
 	
-	public override void SectionButtonClicked(string _section, ItemBase[] _icons, string _selItem){
+	public virtual void SectionButtonClicked(string _section, ItemBase[] _icons, string _selItem){
 		m_Sect = _section;				
 		 
 		m_items = _icons;
@@ -149,7 +149,7 @@ public class jsScnByre : Scene {
 	}
 	
 		
-	public override void DrawItems(bool _enable){
+	public virtual void DrawItems(bool _enable){
 		if(m_Sect == string.Empty) return;
 		
 		m_uiPuller.Enable(_enable);

@@ -65,7 +65,7 @@ public class jsScnCredits : Scene {
 		}	
 	}
 	
-	public override void DrawWithinClipRectVert(float _x, float _y, Texture2D _tx, Rect _rcSrc, Rect _rcClip){
+	public virtual void DrawWithinClipRectVert(float _x, float _y, Texture2D _tx, Rect _rcSrc, Rect _rcClip){
 		if(_y + _rcSrc.height < _rcClip.y  || _y > _rcClip.y + _rcClip.height ) return;
 		var x = _x;
 		var y = _y;

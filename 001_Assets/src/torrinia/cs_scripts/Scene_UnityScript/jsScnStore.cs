@@ -149,7 +149,7 @@ public class jsScnStore : Scene
 			}
 		}
 	}
-	public override void RestoreItems()
+	public virtual void RestoreItems()
 	{
 		string restoredIDs = IAPHelper.GetRestoredIDs();
 		int i = 0;
@@ -176,7 +176,7 @@ public class jsScnStore : Scene
 		}
 	}
 
-	public override void drawItems(bool _isConneting)
+	public virtual void drawItems(bool _isConneting)
 	{
 		int i = 0;
 		float y = 0.0f;
