@@ -1,5 +1,3 @@
-using System.IO;
-using StandIn;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -23,10 +21,7 @@ public class DataTests {
 
 	[Fact]
 	public void SavedGameDataComesBack() {
-		string file = Path.GetTempFileName();
-		Engine.Register("empty", () => { });
-		Engine.Start("empty", file);
-		GD.buyedItems = null;
+		Play.Start("scnRecord");
 		GD.Load();
 		GD.nMoney = 1234;
 		GD.buyedItems["horn002"] = "1";
@@ -37,14 +32,7 @@ public class DataTests {
 		GD.nBestScore = 88;
 		GD.Save();
 
-		Engine.Start("empty", file);
-		GD.buyedItems = null;
-		GD.nMoney = 0;
-		GD.bMagicTimer = false;
-		GD.bTapMode = true;
-		GD.nChillis = 0;
-		GD.nBestScore = 0;
-		GD.gear.SetOldHorn("horn001");
+		Play.Restart("scnRecord");
 		GD.Load();
 
 		Assert.Equal(1234, GD.nMoney);
@@ -56,6 +44,5 @@ public class DataTests {
 		Assert.False(GD.bTapMode);
 		Assert.Equal(7, GD.nChillis);
 		Assert.Equal(88, GD.nBestScore);
-		File.Delete(file);
 	}
 }

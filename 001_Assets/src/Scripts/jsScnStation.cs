@@ -182,6 +182,14 @@ public class jsScnStation : Scene
 		
 		base.Update();
 		
+		// falling leaves
+		int i = 0;
+		for (i = 0; i < LEAVES_CNT; i++)
+			m_flyLeaves[i].Update();
+		
+		for (i = 0; i < BUTTERFLY_CNT; i++)
+			m_butterflies[i].Update();
+		
 		// Facebook rewards current.
 		if (m_bSendedFacebook && FBHelper.isFacebookLiked())
 		{
