@@ -73,14 +73,14 @@ public static class Scenes {
 		Box(Make("Terrain", new Vector3(0, 0, 480), "terrain"), new Vector3(60, 0.2f, 1000), false);
 
 		// a short straight track along +z
-		Box(Make("pfSilver", new Vector3(0, 0.5f, 12)), Vector3.one, true);
-		Box(Make("pfGold", new Vector3(0, 0.5f, 20)), Vector3.one, true);
+		Box(Make("pfSilver", new Vector3(0, 0.5f, 12)), new Vector3(3, 1, 1), true);
+		Box(Make("pfGold", new Vector3(0, 0.5f, 20)), new Vector3(3, 1, 1), true);
 		ScoreItem("pfMuTong", 0, 32, -2);
 		ScoreItem("pfCock", 1, 38, 1);
 		ScoreItem("pfPig", 2, 50, 0);
-		Box(Make("pfRock", new Vector3(0, 1, 70)), new Vector3(2, 2, 1), false);
+		Box(Make("pfRock", new Vector3(0, 1, 70)), new Vector3(4, 2, 1), false);
 		Box(Make("pfTimerLine", new Vector3(0, 1, 90)), new Vector3(20, 4, 1), true);
-		Box(Make("pfChilli", new Vector3(0, 0.5f, 105)), Vector3.one, true);
+		Box(Make("pfChilli", new Vector3(0, 0.5f, 105)), new Vector3(3, 1, 1), true);
 
 		GameObject zhalan = Make("pfZhalan", new Vector3(0, 1, 130), "zhalan");
 		zhalan.AddComponent<jsZhalan>();
@@ -96,7 +96,7 @@ public static class Scenes {
 
 		GameObject fireCircle = Make("pfFireCircle", new Vector3(0, 1, 185), "fire_circle");
 		fireCircle.AddComponent<jsLapActivator>().laps = 1;
-		Box(Make("pfFireCircle_collider", Vector3.zero, "Untagged", fireCircle), new Vector3(4, 4, 1), true);
+		Box(Make("pfFireCircle_collider", Vector3.zero, "Untagged", fireCircle), new Vector3(8, 4, 1), true);
 	}
 
 	private static void ScoreItem(string name, int itemType, float z, int bonus) {
@@ -110,6 +110,6 @@ public static class Scenes {
 		}
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<AudioSource>();
-		Box(go, Vector3.one, false);
+		Box(go, new Vector3(3, 1, 1), false);
 	}
 }

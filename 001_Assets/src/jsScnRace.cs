@@ -170,6 +170,7 @@ public class jsScnRace : Scene {
 
 		base.Update();
 		MultiToucher.Update();
+		jsUserGuide.Update();
 
 		this.m_startCounter.Update();
 
@@ -272,6 +273,7 @@ public class jsScnRace : Scene {
 				this.m_xox.gameObject.SendMessage("msgStartRun");
 
 				if( GameSetting.bMusicOn ) m_bgm.Play();
+				jsUserGuide.Notify(GuideNotify.Dir, string.Empty);
 			}
 		}else if( m_state == LvlState.RUN ) {
 
@@ -546,6 +548,33 @@ public class jsScnRace : Scene {
 			m_txImgset1, new Rect(856, 274+hh, 96, 96-hh));
 	}
 
+	public virtual void DrawItemBtn(float _x, string _tex, int _cnt, float _usedTm, BuyItemType _item, bool _enable){
+		if( UIUtil.ButtonAs4G(_x, 524, _tex, _tex+"D", _enable) ) {
+
+			Util.PlaySound("sfxBtnDown",false);
+
+			if(_cnt < 1){
+				m_resumeCounting = false;
+				Pause( true );
+				m_buyItemDlg = _item;
+			}else if(_item == BuyItemType.Chilli){
+				useChilliItem();
+				jsUserGuide.Notify(GuideNotify.Chillied, string.Empty);
+			}else if(_item == BuyItemType.Food){
+				useFoodItem();
+				jsUserGuide.Notify(GuideNotify.Fooded, string.Empty);
+			}else{
+				useSandglassItem();
+				jsUserGuide.Notify(GuideNotify.Sandglassed, string.Empty);
+			}
+		}
+		UIUtil.PrintInteger((int)(_x + 70), 586, _cnt, 5, 0);
+
+		if(Time.time - _usedTm < 2f){
+			DrawItemBtnMask(_x, 524, (Time.time - _usedTm) / 2f);
+		}
+	}
+
 	public virtual void ShowGameUIs(){
 		//-----------------------------------------------------------------------------------
 		// Start counting
@@ -736,6 +765,12 @@ public class jsScnRace : Scene {
 
 		}
 			//------------------------------------------------------------------------end of tap ctrl
+
+		// items
+		bool _enable_items = _enable_synced && m_state == LvlState.RUN;
+		DrawItemBtn(UIUtil.SafeXPos(0, 5), "btnChilli", GD.nChillis, m_btnChilliTm, BuyItemType.Chilli, _enable_items);
+		DrawItemBtn(UIUtil.SafeXPos(0, 111), "btnFood", GD.nFoods, m_btnFoodTm, BuyItemType.Food, _enable_items);
+		DrawItemBtn(UIUtil.SafeXPos(0, 217), "btnSandglass", GD.nSandgls, m_btnSandglassTm, BuyItemType.Sandglass, _enable_items);
 
 		//
 		ShowEnergyBar();
