@@ -242,3 +242,28 @@ public class MenuTests {
 		Assert.Equal("scnRace00", Engine.Scene);
 	}
 }
+
+public class LeaderboardTests {
+	[Fact]
+	public void ANewBestIsReportedOnceAndMarkedReported() {
+		Play.Start("scnResult", "bestScore=10", "reportedScore=10", "bestLaps=2", "reportedLaps=2");
+		GD.nCurrScore = 23;
+		GD.nCurrLaps = 3;
+		Play.Do("wait 0.5");
+		Assert.Equal(1, Play.Count("leaderboard com.beldanix.crazyox.lb.bestscore 23"));
+		Assert.Equal(1, Play.Count("leaderboard com.beldanix.crazyox.lb.bestlaps 3"));
+		Assert.Equal(new[] { 23, 3 }, new[] { PlayerPrefs.GetInt("reportedScore", 0), PlayerPrefs.GetInt("reportedLaps", 0) });
+
+		Play.Start("scnResult", "bestScore=30", "reportedScore=30", "bestLaps=2", "reportedLaps=2");
+		GD.nCurrScore = 23;
+		GD.nCurrLaps = 3;
+		Play.Do("wait 0.5");
+		Assert.DoesNotContain(Engine.Printed, p => p.StartsWith("leaderboard com.beldanix.crazyox.lb.bestscore"));
+		Assert.Equal(1, Play.Count("leaderboard com.beldanix.crazyox.lb.bestlaps 3"));
+
+		Play.Start("scnResult", "bestScore=30", "reportedScore=30");
+		GD.nCurrScore = 23;
+		Play.Do("wait 0.5");
+		Assert.DoesNotContain(Engine.Printed, p => p.StartsWith("leaderboard"));
+	}
+}

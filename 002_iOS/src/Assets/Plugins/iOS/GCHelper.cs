@@ -18,17 +18,17 @@ public class GCHelper
 
 	public static void ShowLeaderboardUI(string _category, Action<bool> _callback)
 	{
-
+		Social.ShowLeaderboardUI();
 	}
 
 	public static void ShowLeaderboardUI(Action<bool> _callback)
 	{
-
+		Social.ShowLeaderboardUI();
 	}
 
 	public static void ReportScore(string _category, int _score, Action<bool> _callback)
 	{
-
+		Social.ReportScore(_score, _category, _callback);
 	}
 
 
