@@ -129,6 +129,22 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void ByreBuysAGearWithCoinsAndSelectsAnOwnedOne() {
+		Play.Start("scnByre", "money=1000");
+		Play.Do("wait 0.5", "tap 120 64", "tap 248 520", "tap 776 583");
+		Assert.Equal(700, GD.nMoney);
+		Assert.True(GD.buyedItems.ContainsKey("horn002"));
+		Assert.Equal("horn002", GD.gear.GetOldHorn());
+		Assert.Equal(1.02f, GD.gear.GetSpeedRate(), 3);
+		Assert.Equal(700, PlayerPrefs.GetInt("money", 0));
+		Assert.Equal("horn002", PlayerPrefs.GetString("gearHorn", ""));
+
+		Play.Do("tap 96 520", "tap 750 598");
+		Assert.Equal("horn001", GD.gear.GetOldHorn());
+		Assert.Equal(700, GD.nMoney);
+	}
+
+	[Fact]
 	public void ByreToolsStopAt99AndTooFewCoinsLeadToTheStore() {
 		Play.Start("scnByre", "money=100", "chills=99");
 		Play.Do("wait 0.5", "tap 824 286", "tap 776 583");

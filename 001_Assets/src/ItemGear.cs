@@ -62,6 +62,7 @@ public class ItemGear : ItemBase {
 	}
 
 	public virtual void BuyItem(jsScnByre _parent) {
+		GD.nMoney -= price;
 		GD.buyedItems.Add(name, "1");
 		_SelectGear(_parent.m_Sect, name);
 		GD.Save();
