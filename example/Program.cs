@@ -19,7 +19,13 @@ public static class Program {
 		}
 
 		Engine.OnPrint = Console.WriteLine;
-		Host.Start(scene, prefs);
+		try {
+			Host.Start(scene, prefs);
+		}
+		catch (ArgumentException e) {
+			Console.Error.WriteLine(e.Message);
+			return 1;
+		}
 		string line;
 		while (!Engine.Quitted && (line = Console.ReadLine()) != null) {
 			try {

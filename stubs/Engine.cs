@@ -213,9 +213,9 @@ namespace StandIn {
 namespace UnityEngine {
 	public enum RuntimePlatform { IPhonePlayer }
 	public enum SystemLanguage { Chinese, English }
-	public enum ThreadPriority { Low, BelowNormal, Normal, High }
+	public enum ThreadPriority { Low }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 
 	public static class SleepTimeout {
 		public const int NeverSleep = -1;

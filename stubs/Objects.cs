@@ -58,7 +58,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool activeSelf { get { return m_active; } }
 		public bool activeInHierarchy { get { return m_active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value) { m_active = value; }
 		public bool CompareTag(string t) { return tag == t; }
@@ -109,7 +108,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return m_go; } }
 		public Transform transform { get { return m_go.transform; } }
 		public override string name { get { return m_go.name; } set { m_go.name = value; } }
-		public string tag { get { return m_go.tag; } }
 		public bool CompareTag(string t) { return m_go.CompareTag(t); }
 		public T GetComponent<T>() { return m_go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_go.GetComponent(type); }
@@ -267,7 +265,6 @@ namespace UnityEngine {
 
 	public class Animation : Behaviour {
 		private readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
-		internal string m_playing;
 
 		public AnimationState this[string name] {
 			get {
@@ -279,7 +276,7 @@ namespace UnityEngine {
 		}
 
 		public void CrossFade(string animation) { CrossFade(animation, 0.3f); }
-		public void CrossFade(string animation, float fadeLength) { m_playing = animation; this[animation].enabled = true; }
+		public void CrossFade(string animation, float fadeLength) { this[animation].enabled = true; }
 		public void Sample() { }
 	}
 

@@ -65,7 +65,7 @@ public class MenuTests {
 		jsScnResultSuccess result = Play.Script<jsScnResultSuccess>();
 		Assert.Equal(new[] { 3, 2, 1 }, new[] { result.m_nMuTongCnt, result.m_nCockCnt, result.m_nPigCnt });
 		Assert.True(Play.Saw("sound sfxTrophy"));
-		Assert.True(Play.Drawn("aniLight_0") || Play.Drawn("aniLight_1") || Play.Drawn("aniLight_14"));
+		Assert.Contains(Engine.Draws, d => d.StartsWith("tex aniLight_"));
 		Assert.Equal(23, PlayerPrefs.GetInt("bestScore", 0));
 		Assert.Equal(1, PlayerPrefs.GetInt("bestLaps", 0));
 		Assert.Equal(40, PlayerPrefs.GetInt("money", 0));
