@@ -56,26 +56,13 @@ public static class Host {
 			Engine.Run(F(a[1]));
 			break;
 		case "tap":
-			Touch(TouchPhase.Began, F(a[1]), F(a[2]));
-			Touch(TouchPhase.Ended, F(a[1]), F(a[2]));
-			Engine.Untouch();
+			Stroke(F(a[1]), F(a[2]), F(a[1]), F(a[2]), 0, TouchPhase.Stationary);
 			break;
 		case "hold":
-			Touch(TouchPhase.Began, F(a[1]), F(a[2]));
-			for (int i = Frames(F(a[3])); i > 0; i--) {
-				Touch(TouchPhase.Stationary, F(a[1]), F(a[2]));
-			}
-			Touch(TouchPhase.Ended, F(a[1]), F(a[2]));
-			Engine.Untouch();
+			Stroke(F(a[1]), F(a[2]), F(a[1]), F(a[2]), Frames(F(a[3])), TouchPhase.Stationary);
 			break;
 		case "drag":
-			Touch(TouchPhase.Began, F(a[1]), F(a[2]));
-			int n = Frames(F(a[5]));
-			for (int i = 1; i <= n; i++) {
-				Touch(TouchPhase.Moved, F(a[1]) + (F(a[3]) - F(a[1])) * i / n, F(a[2]) + (F(a[4]) - F(a[2])) * i / n);
-			}
-			Touch(TouchPhase.Ended, F(a[3]), F(a[4]));
-			Engine.Untouch();
+			Stroke(F(a[1]), F(a[2]), F(a[3]), F(a[4]), Frames(F(a[5])), TouchPhase.Moved);
 			break;
 		case "key":
 			Engine.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), a[1]));
@@ -104,6 +91,16 @@ public static class Host {
 
 	private static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 	private static int Frames(float seconds) { return Mathf.Max(1, Mathf.RoundToInt(seconds / Engine.STEP)); }
+
+	// a touch begun at x1,y1, then n frames in the given phase on the way to x2,y2, where it ends
+	private static void Stroke(float x1, float y1, float x2, float y2, int n, TouchPhase phase) {
+		Touch(TouchPhase.Began, x1, y1);
+		for (int i = 1; i <= n; i++) {
+			Touch(phase, x1 + (x2 - x1) * i / n, y1 + (y2 - y1) * i / n);
+		}
+		Touch(TouchPhase.Ended, x2, y2);
+		Engine.Untouch();
+	}
 
 	private static void Touch(TouchPhase phase, float x, float y) {
 		if (!Engine.Quitted) {

@@ -75,13 +75,15 @@ namespace StandIn {
 			s_tapTaken = false;
 
 			List<MonoBehaviour> live = Live().ToList();
-			foreach (MonoBehaviour b in live.Where(b => s_awoken.Add(b)).ToList()) {
-				if (IsLive(b)) {
+			foreach (MonoBehaviour b in live) {
+				if (IsLive(b) && s_awoken.Add(b)) {
 					Call(b, "Awake", null);
 				}
 			}
-			foreach (MonoBehaviour b in live.Where(b => IsLive(b) && s_started.Add(b)).ToList()) {
-				Call(b, "Start", null);
+			foreach (MonoBehaviour b in live) {
+				if (IsLive(b) && s_started.Add(b)) {
+					Call(b, "Start", null);
+				}
 			}
 			foreach (string message in new[] { "FixedUpdate", "Update", "LateUpdate", "OnGUI" }) {
 				foreach (MonoBehaviour b in live) {

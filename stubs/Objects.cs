@@ -177,8 +177,7 @@ namespace UnityEngine {
 
 	public class Material {
 		public Texture mainTexture;
-		internal readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-		public void SetColor(string propertyName, Color color) { m_colors[propertyName] = color; }
+		public void SetColor(string propertyName, Color color) { }
 	}
 
 	public class Renderer : Component {
@@ -196,7 +195,6 @@ namespace UnityEngine {
 	}
 
 	public class ControllerColliderHit {
-		public CharacterController controller;
 		public Collider collider;
 		public Vector3 point;
 		public GameObject gameObject { get { return collider.gameObject; } }
@@ -227,10 +225,7 @@ namespace UnityEngine {
 					}
 				}
 				else {
-					gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = c, point = p });
-				}
-				if (m_destroyed) {
-					return;
+					gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = c, point = p });
 				}
 			}
 		}
@@ -281,9 +276,8 @@ namespace UnityEngine {
 	}
 
 	public class ParticleSystem : Component {
-		internal bool m_playing;
-		public void Play() { m_playing = true; }
-		public void Stop() { m_playing = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class AudioClip : Object {
@@ -291,7 +285,6 @@ namespace UnityEngine {
 	}
 
 	public class AudioSource : Behaviour {
-		internal bool m_playing;
 		public AudioClip clip;
 		public float volume = 1;
 		public float pitch = 1;
@@ -299,14 +292,13 @@ namespace UnityEngine {
 		public bool ignoreListenerVolume;
 
 		public void Play() {
-			m_playing = true;
 			if (clip != null) {
 				Engine.Print("sound " + clip.name);
 			}
 		}
 
-		public void Pause() { m_playing = false; }
-		public void Stop() { m_playing = false; }
+		public void Pause() { }
+		public void Stop() { }
 	}
 
 	public static class AudioListener {

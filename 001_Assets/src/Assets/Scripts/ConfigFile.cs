@@ -28,9 +28,10 @@ public class ConfigFile {
 				}
 			}
 			else if (line.IndexOf("=") > 0 && cfg.m_sections.ContainsKey(section)) {
-				string key = line.Substring(0, line.IndexOf("=")).Trim();
+				int eq = line.IndexOf("=");
+				string key = line.Substring(0, eq).Trim();
 				(cfg.m_sections[section] as ArrayList).Add(key);
-				cfg.m_settings[section + "^" + key] = line.Substring(line.IndexOf("=") + 1).Trim();
+				cfg.m_settings[section + "^" + key] = line.Substring(eq + 1).Trim();
 			}
 		}
 
