@@ -570,8 +570,9 @@ public class jsScnRace : Scene {
 		}
 		UIUtil.PrintInteger((int)(_x + 70), 586, _cnt, 5, 0);
 
-		if(Time.time - _usedTm < 2f){
-			DrawItemBtnMask(_x, 524, (Time.time - _usedTm) / 2f);
+		float _f = (Time.time - _usedTm) / 2f;
+		if(_f >= 0 && _f < 1){
+			DrawItemBtnMask(_x, 524, _f);
 		}
 	}
 
