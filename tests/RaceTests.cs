@@ -172,7 +172,9 @@ public class RaceTests {
 		Assert.Equal(GuideNotify.Jump, jsUserGuide.inst.m_state);
 		Play.Do("tap 740 550", "wait 1.2");
 		Assert.Equal(GuideNotify.Sandglass, jsUserGuide.inst.m_state);
-		Play.Do("tap 267 574", "wait 8");
+		Play.Do("tap 267 574", "wait 0.5", "tap 920 60");
+		Assert.True(GD.bPause);
+		Play.Do("tap 280 186", "wait 11");
 		Assert.Equal(GuideNotify.Food, jsUserGuide.inst.m_state);
 		Play.Do("tap 161 574", "wait 2");
 		Assert.Equal(GuideNotify.Chilli, jsUserGuide.inst.m_state);

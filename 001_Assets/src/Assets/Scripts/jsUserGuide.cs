@@ -128,7 +128,7 @@ public class jsUserGuide {
 	
 	private void _MaskInput() {
 		if(m_state == GuideNotify.None || m_state == GuideNotify.Jumped || m_state == GuideNotify.Chillied ||
-			m_state == GuideNotify.Fooded || m_state == GuideNotify.Collided ||
+			m_state == GuideNotify.Fooded || m_state == GuideNotify.Sandglassed ||
 			m_state == GuideNotify.Dired)
 			return;
 		
