@@ -200,7 +200,7 @@ namespace StandIn {
 			if (phase == TouchPhase.Began) {
 				s_touchStart = position;
 			}
-			Input.s_touches = new[] { new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase } };
+			Input.s_touches = new[] { new Touch { position = position, deltaPosition = delta, phase = phase } };
 		}
 
 		public static void Untouch() { Input.s_touches = new Touch[0]; }
@@ -239,7 +239,6 @@ namespace UnityEngine {
 	}
 
 	public struct Touch {
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
