@@ -294,35 +294,48 @@ namespace UnityEngine {
 		public GUIStyleState active = new GUIStyleState();
 	}
 
-	// every draw is recorded; a button is clicked by a tap begun and released inside it, the first drawn there takes it
+	// every draw is recorded; a button is clicked by a tap begun and released inside it, the first drawn there takes it;
+	// a group clips: a draw wholly outside it is not recorded, and a tap outside it clicks nothing
 	public static class GUI {
-		private static readonly Stack<Vector2> s_groups = new Stack<Vector2>();
+		private static readonly Stack<Rect> s_groups = new Stack<Rect>();
 		public static Color color = Color.white;
 
 		private static Rect Abs(Rect r) {
-			foreach (Vector2 offset in s_groups) {
-				r.x += offset.x;
-				r.y += offset.y;
+			if (s_groups.Count > 0) {
+				r.x += s_groups.Peek().x;
+				r.y += s_groups.Peek().y;
 			}
 			return r;
 		}
 
-		public static void BeginGroup(Rect position) { s_groups.Push(new Vector2(position.x, position.y)); }
+		private static bool Shown(Rect r) {
+			return s_groups.All(g => r.x < g.x + g.width && g.x < r.x + r.width && r.y < g.y + g.height && g.y < r.y + r.height);
+		}
+
+		private static bool InGroups(Vector2 p) { return s_groups.All(g => g.Contains(p)); }
+
+		public static void BeginGroup(Rect position) { s_groups.Push(Abs(position)); }
 		public static void EndGroup() { s_groups.Pop(); }
 
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) {
-			StandIn.Engine.Draw("tex", image == null ? null : image.name, Abs(position));
+			if (Shown(Abs(position))) {
+				StandIn.Engine.Draw("tex", image == null ? null : image.name, Abs(position));
+			}
 		}
 
 		private static Vector2 GuiPos(Vector2 screen) { return new Vector2(screen.x, Screen.height - screen.y); }
 
 		public static bool Button(Rect position, string text, GUIStyle style) {
 			Rect r = Abs(position);
+			if (!Shown(r)) {
+				return false;
+			}
 			StandIn.Engine.Draw("button", style.normal.background == null ? null : style.normal.background.name, r);
 			if (StandIn.Engine.s_tapTaken || Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Ended) {
 				return false;
 			}
-			if (!r.Contains(GuiPos(Input.GetTouch(0).position)) || !r.Contains(GuiPos(StandIn.Engine.s_touchStart))) {
+			Vector2 tap = GuiPos(Input.GetTouch(0).position);
+			if (!r.Contains(tap) || !InGroups(tap) || !r.Contains(GuiPos(StandIn.Engine.s_touchStart))) {
 				return false;
 			}
 			StandIn.Engine.s_tapTaken = true;
@@ -331,8 +344,15 @@ namespace UnityEngine {
 
 		public static bool RepeatButton(Rect position, string text, GUIStyle style) {
 			Rect r = Abs(position);
+			if (!Shown(r)) {
+				return false;
+			}
 			StandIn.Engine.Draw("button", style.normal.background == null ? null : style.normal.background.name, r);
-			return Input.touchCount > 0 && Input.GetTouch(0).phase != TouchPhase.Ended && r.Contains(GuiPos(Input.GetTouch(0).position));
+			if (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Ended) {
+				return false;
+			}
+			Vector2 touch = GuiPos(Input.GetTouch(0).position);
+			return r.Contains(touch) && InGroups(touch);
 		}
 	}
 

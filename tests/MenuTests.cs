@@ -115,10 +115,17 @@ public class MenuTests {
 		Assert.True(GameObject.Find("pfXOX").transform.Find("Suit02").GetComponent<Renderer>().enabled);
 		Assert.False(GameObject.Find("pfXOX").transform.Find("Suit01").GetComponent<Renderer>().enabled);
 		Assert.Equal("suit001", GD.gear.GetOldSuit());
+		Assert.False(Play.Drawn("avt_suit005"));
+
+		Play.Do("tap 740 560");
+		Assert.Equal(600, GD.nMoney);
+		Assert.True(GD.buyedItems.ContainsKey("suit002"));
+		Assert.Equal("suit002", GD.gear.GetOldSuit());
+		Assert.Equal("suit002", PlayerPrefs.GetString("gearSuit", ""));
 
 		Play.Do("tap 824 286", "tap 96 520", "tap 776 583");
 		Assert.Equal(3, GD.nChillis);
-		Assert.Equal(850, GD.nMoney);
+		Assert.Equal(450, GD.nMoney);
 		Assert.Equal(3, PlayerPrefs.GetInt("chills", 0));
 
 		Play.Do("drag 400 200 500 200 0.5");
