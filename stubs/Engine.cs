@@ -308,34 +308,34 @@ namespace UnityEngine {
 			return r;
 		}
 
-		private static bool Shown(Rect r) {
-			return s_groups.All(g => r.x < g.x + g.width && g.x < r.x + r.width && r.y < g.y + g.height && g.y < r.y + r.height);
+		// records a draw unless it lies wholly outside a group; false when it does
+		private static bool Draw(string kind, Texture image, Rect r) {
+			if (!s_groups.All(g => r.x < g.x + g.width && g.x < r.x + r.width && r.y < g.y + g.height && g.y < r.y + r.height)) {
+				return false;
+			}
+			StandIn.Engine.Draw(kind, image == null ? null : image.name, r);
+			return true;
 		}
 
-		private static bool InGroups(Vector2 p) { return s_groups.All(g => g.Contains(p)); }
+		// a point inside the button and inside its groups
+		private static bool Hit(Rect r, Vector2 p) { return r.Contains(p) && s_groups.All(g => g.Contains(p)); }
 
 		public static void BeginGroup(Rect position) { s_groups.Push(Abs(position)); }
 		public static void EndGroup() { s_groups.Pop(); }
 
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) {
-			if (Shown(Abs(position))) {
-				StandIn.Engine.Draw("tex", image == null ? null : image.name, Abs(position));
-			}
-		}
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { Draw("tex", image, Abs(position)); }
 
 		private static Vector2 GuiPos(Vector2 screen) { return new Vector2(screen.x, Screen.height - screen.y); }
 
 		public static bool Button(Rect position, string text, GUIStyle style) {
 			Rect r = Abs(position);
-			if (!Shown(r)) {
+			if (!Draw("button", style.normal.background, r)) {
 				return false;
 			}
-			StandIn.Engine.Draw("button", style.normal.background == null ? null : style.normal.background.name, r);
 			if (StandIn.Engine.s_tapTaken || Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Ended) {
 				return false;
 			}
-			Vector2 tap = GuiPos(Input.GetTouch(0).position);
-			if (!r.Contains(tap) || !InGroups(tap) || !r.Contains(GuiPos(StandIn.Engine.s_touchStart))) {
+			if (!Hit(r, GuiPos(Input.GetTouch(0).position)) || !r.Contains(GuiPos(StandIn.Engine.s_touchStart))) {
 				return false;
 			}
 			StandIn.Engine.s_tapTaken = true;
@@ -344,15 +344,7 @@ namespace UnityEngine {
 
 		public static bool RepeatButton(Rect position, string text, GUIStyle style) {
 			Rect r = Abs(position);
-			if (!Shown(r)) {
-				return false;
-			}
-			StandIn.Engine.Draw("button", style.normal.background == null ? null : style.normal.background.name, r);
-			if (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Ended) {
-				return false;
-			}
-			Vector2 touch = GuiPos(Input.GetTouch(0).position);
-			return r.Contains(touch) && InGroups(touch);
+			return Draw("button", style.normal.background, r) && Input.touchCount > 0 && Input.GetTouch(0).phase != TouchPhase.Ended && Hit(r, GuiPos(Input.GetTouch(0).position));
 		}
 	}
 
