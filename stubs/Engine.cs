@@ -335,7 +335,7 @@ namespace UnityEngine {
 			if (StandIn.Engine.s_tapTaken || Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Ended) {
 				return false;
 			}
-			if (!Hit(r, GuiPos(Input.GetTouch(0).position)) || !r.Contains(GuiPos(StandIn.Engine.s_touchStart))) {
+			if (!Hit(r, GuiPos(Input.GetTouch(0).position)) || !Hit(r, GuiPos(StandIn.Engine.s_touchStart))) {
 				return false;
 			}
 			StandIn.Engine.s_tapTaken = true;
