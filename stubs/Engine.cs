@@ -422,6 +422,15 @@ namespace UnityEngine {
 	}
 }
 
+namespace UnityEngine.SocialPlatforms {
+	public enum TimeScope { AllTime }
+}
+
 namespace UnityEngine.SocialPlatforms.GameCenter {
-	public class GameCenterPlatform { }
+	public class GameCenterPlatform {
+		public static void ShowLeaderboardUI(string leaderboardID, TimeScope timeScope) {
+			Social.s_boards.TryGetValue(leaderboardID, out long best);
+			StandIn.Engine.Print("board " + leaderboardID + " " + best);
+		}
+	}
 }

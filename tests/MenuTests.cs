@@ -289,4 +289,17 @@ public class LeaderboardTests {
 		Play.Do("wait 0.5");
 		Assert.DoesNotContain(Engine.Printed, p => p.StartsWith("leaderboard"));
 	}
+
+	[Fact]
+	public void ABoardShownByCategoryIsThatBoardAndAnswersTheCaller() {
+		Play.Start("scnResult", "bestScore=10", "reportedScore=10", "bestLaps=2", "reportedLaps=2");
+		GD.nCurrScore = 23;
+		GD.nCurrLaps = 3;
+		Play.Do("wait 0.5");
+		bool answered = false;
+		GCHelper.ShowLeaderboardUI(MD.LB_QUICKGAME_LAPS, delegate(bool _success) { answered = _success; });
+		Assert.True(answered);
+		Assert.Equal(1, Play.Count("board com.beldanix.crazyox.lb.bestlaps 3"));
+		Assert.DoesNotContain(Engine.Printed, p => p.StartsWith("board com.beldanix.crazyox.lb.bestscore"));
+	}
 }

@@ -141,7 +141,7 @@ public class jsScnRace : Scene {
 
 	public virtual void DecideTalkIdx (){
 		int ridx = (Mathf.FloorToInt(Random.Range(0.0f, 9.9f)));
-		if(GD.nPlayCnt < 5 || ridx == 7){
+		if(GD.nPlayCnt < 5){
 			m_talkIdx = (GD.nPlayCnt+1)%2;
 		}else if(ridx == 7){
 			m_talkIdx = Mathf.FloorToInt( Random.Range(0,2) ) % 2;

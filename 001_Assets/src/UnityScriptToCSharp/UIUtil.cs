@@ -338,6 +338,14 @@ public class UIUtil
 	{
 		int iNum = Mathf.FloorToInt(_num);
 		
+		_need_float_digit = _need_float_digit != 0 ? _need_float_digit : 2;
+		int iFloat = (int)(Mathf.RoundToInt((_num - iNum) * Mathf.Pow(10 , _need_float_digit) ));
+		if(iFloat >= Mathf.Pow(10 , _need_float_digit))
+		{
+			iNum += 1;
+			iFloat = 0;
+		}
+		
 		int floatStart = (int)_PrintInteger( (int)(_x * SCR_X_RATE) , _y , iNum , _fontTypes , _need_float_digit >= 0 ? 0 : _need_float_digit);
 		
 		UnityEngine.Rect rcDot = numRC_Dot[_fontTypes - 1];
@@ -352,9 +360,6 @@ public class UIUtil
 			_DrawTex(dstDot,imgNumbers,rcDot);
 		
 		floatStart += (int)(rcDot.width);
-		
-		_need_float_digit = _need_float_digit != 0 ? _need_float_digit : 2;
-		int iFloat = (int)(Mathf.RoundToInt((_num - iNum) * Mathf.Pow(10 , _need_float_digit) ));
 		
 		floatStart += (int)_PrintInteger((int)(dstDot.x + dstDot.width) , _y , iFloat , _fontTypes , _need_float_digit); 
 		

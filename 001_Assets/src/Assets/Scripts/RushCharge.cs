@@ -60,7 +60,7 @@ public class RushCharge
 		if(m_fResistSpeed < 0.001f && m_bCharge && m_fVal < 1) {
 			m_fVal = Mathf.Min(m_fVal + CHARGE_SPEED * Time.deltaTime,(float)1);
 		}
-		else if(m_bCharge == false && m_fVal > 0)
+		else if(m_bCharge == false)
 		{
 			m_fVal = Mathf.Max(0,m_fVal - (CONSUM_SPEED * Time.deltaTime));
 			if(m_fVal <= 0.01f){				

@@ -18,12 +18,14 @@ public class GCHelper
 
 	public static void ShowLeaderboardUI(string _category, Action<bool> _callback)
 	{
-		Social.ShowLeaderboardUI();
+		GameCenterPlatform.ShowLeaderboardUI(_category, TimeScope.AllTime);
+		_callback(true);
 	}
 
 	public static void ShowLeaderboardUI(Action<bool> _callback)
 	{
 		Social.ShowLeaderboardUI();
+		_callback(true);
 	}
 
 	public static void ReportScore(string _category, int _score, Action<bool> _callback)
