@@ -268,7 +268,7 @@ public class MenuTests {
 
 public class LeaderboardTests {
 	[Fact]
-	public void ANewBestIsReportedOnceAndMarkedReported() {
+	public void ANewBestIsReportedOnceAndMarkedReportedAndItsBoardShown() {
 		Play.Start("scnResult", "bestScore=10", "reportedScore=10", "bestLaps=2", "reportedLaps=2");
 		GD.nCurrScore = 23;
 		GD.nCurrLaps = 3;
@@ -276,6 +276,11 @@ public class LeaderboardTests {
 		Assert.Equal(1, Play.Count("leaderboard com.beldanix.crazyox.lb.bestscore 23"));
 		Assert.Equal(1, Play.Count("leaderboard com.beldanix.crazyox.lb.bestlaps 3"));
 		Assert.Equal(new[] { 23, 3 }, new[] { PlayerPrefs.GetInt("reportedScore", 0), PlayerPrefs.GetInt("reportedLaps", 0) });
+		bool answered = false;
+		GCHelper.ShowLeaderboardUI(MD.LB_QUICKGAME_LAPS, delegate(bool _success) { answered = _success; });
+		Assert.True(answered);
+		Assert.Equal(1, Play.Count("board com.beldanix.crazyox.lb.bestlaps 3"));
+		Assert.DoesNotContain(Engine.Printed, p => p.StartsWith("board com.beldanix.crazyox.lb.bestscore"));
 
 		Play.Start("scnResult", "bestScore=30", "reportedScore=30", "bestLaps=2", "reportedLaps=2");
 		GD.nCurrScore = 23;
@@ -288,18 +293,5 @@ public class LeaderboardTests {
 		GD.nCurrScore = 23;
 		Play.Do("wait 0.5");
 		Assert.DoesNotContain(Engine.Printed, p => p.StartsWith("leaderboard"));
-	}
-
-	[Fact]
-	public void ABoardShownByCategoryIsThatBoardAndAnswersTheCaller() {
-		Play.Start("scnResult", "bestScore=10", "reportedScore=10", "bestLaps=2", "reportedLaps=2");
-		GD.nCurrScore = 23;
-		GD.nCurrLaps = 3;
-		Play.Do("wait 0.5");
-		bool answered = false;
-		GCHelper.ShowLeaderboardUI(MD.LB_QUICKGAME_LAPS, delegate(bool _success) { answered = _success; });
-		Assert.True(answered);
-		Assert.Equal(1, Play.Count("board com.beldanix.crazyox.lb.bestlaps 3"));
-		Assert.DoesNotContain(Engine.Printed, p => p.StartsWith("board com.beldanix.crazyox.lb.bestscore"));
 	}
 }
