@@ -189,4 +189,12 @@ public class RaceTests {
 		Assert.Null(jsUserGuide.inst);
 		Assert.False(GD.bPause);
 	}
+
+	[Fact]
+	public void AChilliEatenBetweenTutorialStepsLeavesTheChilliStepToCome() {
+		Run();
+		Play.Do("tap 60 440", "tap 55 574", "wait 1.2");
+		Assert.Equal(1, GD.nChillis);
+		Assert.Equal(GuideNotify.Jump, jsUserGuide.inst.m_state);
+	}
 }

@@ -366,6 +366,8 @@ public class jsUserGuide {
 			scnScript.Pause(true);
 			break;
 		case GuideNotify.Chillied:
+			if(m_state != GuideNotify.Chilli)
+				return;
 			_InitRectFocusAni(false);
 			_QueueNotify(1,GuideNotify.Help1,string.Empty);
 			scnScript.Pause(false);
