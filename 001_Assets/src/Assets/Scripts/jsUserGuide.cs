@@ -212,7 +212,6 @@ public class jsUserGuide {
 			UIUtil.DrawTexAs4G(UIUtil.SafeXPos(480,-123),240,GD.Lang() + "tutHelp1");
 			
 			if(!(Time.time-m_notifiedTm <= 1.5f + RECT_ANI_TM)){
-				UIUtil.DrawTexAs4G(UIUtil.SafeXPos(480,-20),368,"btnNextHelp");
 				if((Mathf.FloorToInt((Time.time - m_notifiedTm) * 2) % 2) != 0) {
 					UIUtil.DrawTexAs4G(UIUtil.SafeXPos(480,-20),368,"btnNextHelp");
 				}
@@ -223,7 +222,6 @@ public class jsUserGuide {
 			UIUtil.DrawTexAs4G(UIUtil.SafeXPos(480,-123),240,GD.Lang() + "tutHelp2");
 			
 			if(!(Time.time-m_notifiedTm <= 1.5f + RECT_ANI_TM)){
-				UIUtil.DrawTexAs4G(UIUtil.SafeXPos(480,-20),368,"btnNextHelp");
 				if((Mathf.FloorToInt((Time.time - m_notifiedTm) * 2) % 2) != 0) {
 					UIUtil.DrawTexAs4G(UIUtil.SafeXPos(480,-20),368,"btnNextHelp");
 				}
